@@ -114,7 +114,7 @@ public class MakerMain : MonoBehaviour
 
     private void startUI()
     {
-        if (mapElementBars == null)
+        if (mapElementsUI == null)
             return;
 
         mapElementBars = new List<GameObject>();

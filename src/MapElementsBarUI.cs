@@ -43,6 +43,7 @@ public class MapElementsBarUI : MonoBehaviour
                 ui.setSelected(ui == item);
             }
         }
+        makerMain.setSelectedPrefab(item.getMapElementPrefab());
     }
 
 }

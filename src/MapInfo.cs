@@ -104,6 +104,7 @@ public class MapInfo
 	}
 
 	public void createFromJson(string json){
+		Newtonsoft.Json.JsonConvert.PopulateObject (json, this, new Newtonsoft.Json.JsonSerializerSettings { ObjectCreationHandling = Newtonsoft.Json.ObjectCreationHandling.Replace });
 	}
 
 	public string getJson(){

@@ -66,6 +66,8 @@ public class PuzzleGame : MonoBehaviour
 
     public void lose()
     {
+        if (onTimeOver != null)
+            onTimeOver(this);
         close();
     }
 
@@ -76,6 +78,8 @@ public class PuzzleGame : MonoBehaviour
         unlockedMemoryCanvas.SetActive(true);
         unlockedMemoryWorld.SetActive(true);
         unlockedMemoryImage.gameObject.SetActive(true);
+        if (pieceView != null && unlockedMemoryPiece != null)
+            pieceView.showMemory(unlockedMemoryPiece.memory);
         gameObject.SetActive(false);
     }
 

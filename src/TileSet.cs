@@ -47,8 +47,9 @@ public class TileSet : MonoBehaviour {
 		if (mapElementsDict == null) {
 			initialize ();
 		}
-		if (mapElementsDict [id] == null) {
+		if (!mapElementsDict.ContainsKey (id)) {
 			print ("ERROR: no se encontro la pieza " + id);
+			return null;
 		}
 		return mapElementsDict [id];
 	}

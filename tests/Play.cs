@@ -1,0 +1,81 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts from nothing, with its own save folder, and plays through the example's
+/// scenes and commands.</summary>
+public abstract class Play : IDisposable
+{
+    protected Play()
+    {
+        Engine.reset();
+        Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
+        UnityEngine.Random.InitState(7);
+        typeof(MenuScripts).GetField("playLongIntro", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+        Scenes.editor = false;
+        Scenes.register();
+    }
+
+    public void Dispose() { Engine.reset(); }
+
+    protected static void run(params string[] commands)
+    {
+        foreach (string command in commands)
+            Program.run(command);
+    }
+
+    protected static GameObject find(string name) { return GameObject.Find(name); }
+    protected static T get<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
+    protected static LevelsManager levels { get { return LevelsManager.instance; } }
+
+    /// <summary>Loads the game scene and closes its first memory.</summary>
+    protected static void startGame(bool editor = false)
+    {
+        Scenes.editor = editor;
+        Engine.loadScene("game");
+        run("wait 1.2", "click memoryView", "wait 0.1");
+    }
+
+    /// <summary>Saves level 1 with the first pieces obtained and the first puzzle warps solved.</summary>
+    protected static void saveProgress(int pieces, int warps)
+    {
+        Engine.loadScene("menu");
+        PlayerMemory[] memories = levels.levels[0].memories.memories;
+        for (int i = 0; i < pieces; i++)
+            memories[i / 2].pieces[i % 2].obtained = true;
+        for (int i = 0; i < warps; i++)
+            levels.levels[0].memories.waps[i] = true;
+        levels.saveProgress();
+    }
+
+    protected static List<PuzzlePiece> pieces()
+    {
+        return new List<PuzzlePiece>(find("pieces").GetComponentsInChildren<PuzzlePiece>());
+    }
+
+    /// <summary>Drags a piece by its main cell to the grid cell where it was made.</summary>
+    protected static void place(PuzzlePiece piece)
+    {
+        Vector2 target = (Vector2)((List<Vector2>)typeof(PuzzlePiece).GetField("positions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(piece))[0];
+        drag(piece.transform.position, get<PuzzleGameplay>("Puzzle").grid.get((int)target.x, (int)target.y).transform.position);
+    }
+
+    protected static void drag(Vector2 from, Vector2 to)
+    {
+        run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", from.x, from.y, to.x, to.y));
+    }
+
+    /// <summary>Places the pieces from the topmost down, so none lies over the next one.</summary>
+    protected static void solvePuzzle()
+    {
+        List<PuzzlePiece> all = pieces();
+        for (int i = all.Count - 1; i >= 0; i--)
+            place(all[i]);
+    }
+}
