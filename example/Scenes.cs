@@ -43,6 +43,7 @@ public static class Scenes
         button("BtnNewGame", play, scripts.startNewGame);
         button("BtnBack", play, () => navigation.goTo("start"));
         navigation.screensList = new[] { start, play, screen("loading", root, false) };
+        navigation.current = start;
 
         scripts.startScreen = start;
         scripts.longIntro = make("longIntro", null);

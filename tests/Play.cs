@@ -42,16 +42,34 @@ public abstract class Play : IDisposable
         run("wait 1.2", "click memoryView", "wait 0.1");
     }
 
-    /// <summary>Saves level 1 with the first pieces obtained and the first puzzle warps solved.</summary>
-    protected static void saveProgress(int pieces, int warps)
+    /// <summary>Saves the levels before the given one completed, and in it the first pieces
+    /// obtained and the named puzzle warps solved.</summary>
+    protected static void saveProgress(int level, int pieces, params int[] solved)
     {
         Engine.loadScene("menu");
-        PlayerMemory[] memories = levels.levels[0].memories.memories;
-        for (int i = 0; i < pieces; i++)
-            memories[i / 2].pieces[i % 2].obtained = true;
-        for (int i = 0; i < warps; i++)
-            levels.levels[0].memories.waps[i] = true;
+        for (int l = 0; l <= level; l++)
+        {
+            PlayerMemory[] memories = levels.levels[l].memories.memories;
+            for (int i = 0; i < (l < level ? 6 : pieces); i++)
+                memories[i / 2].pieces[i % 2].obtained = true;
+        }
+        foreach (int i in solved)
+            levels.levels[level].memories.waps[i] = true;
         levels.saveProgress();
+    }
+
+    protected static int count(string name)
+    {
+        return Engine.objects.FindAll(g => g.name == name && g.activeInHierarchy).Count;
+    }
+
+    protected static int obtained(PlayerMemoryCollection level)
+    {
+        int n = 0;
+        foreach (PlayerMemory memory in level.memories)
+            foreach (PlayerMemoryPiece piece in memory.pieces)
+                n += piece.obtained ? 1 : 0;
+        return n;
     }
 
     protected static List<PuzzlePiece> pieces()
