@@ -96,7 +96,6 @@ public static class Scenes
         uiButton("BtnPause", manager.ingameUi, manager.pauseGame);
         manager.memoryViewer = memoryView("memoryView", manager.canvas);
         manager.memoryViewer.gameObject.AddComponent<Button>().onClick.AddListener(manager.memoryViewer.onClick);
-        inactive(manager.memoryViewer.gameObject);
         manager.pauseScreen = screen("pause", manager.canvas, false);
         button("BtnContinue", manager.pauseScreen, manager.continueGame);
         button("BtnGallery", manager.pauseScreen, manager.showGallery);
@@ -294,6 +293,7 @@ public static class Scenes
         view.fullView = make("fullView", view.gameObject, typeof(Image)).GetComponent<Image>();
         view.piecesView = new[] { make("piece1", view.gameObject, typeof(Image)).GetComponent<Image>(), make("piece2", view.gameObject, typeof(Image)).GetComponent<Image>() };
         view.text = make("text", make("textBg", view.gameObject, typeof(Image)), typeof(Text)).GetComponent<Text>();
+        inactive(view.gameObject);
         return view;
     }
 

@@ -163,7 +163,7 @@ public class GameTests : Play
         startGame();
         run("stick 1 0 1.5");
         solvePuzzle();
-        Assert.True(find("Puzzle") == null && find("unlockedView") != null);
+        Assert.True(find("Puzzle") == null && find("unlockedView") != null && find("piecesBg") == null);
         Assert.Equal(1, obtained(levels.current.memories));
         Assert.Equal(music.gameBG, music.current);
         run("click BtnClosePuzzle", "wait 1.2");

@@ -113,6 +113,7 @@ public class MenuTests : Play
         saveProgress(4, 6);
         Engine.loadScene("menu");
         Assert.True(levels.gameCompleted);
+        Assert.Same(levels.levels[4], levels.current);
         run("wait 3.5", "click BtnPlay", "wait 0.1");
         Assert.True(find("play") != null && find("BtnContinue") == null && find("BtnNewGame") != null);
         run("key F12");
