@@ -72,7 +72,7 @@ public static class Scenes
         GameObject deleteTool = element("delete", assets);
         TileSet tileSet = make("tileSet", null, typeof(TileSet)).GetComponent<TileSet>();
         tileSet.mapElements = new[] {
-            new TileSet.MapElementsGroup { id = "map", mapElements = new[] { tile("ground", assets, true, null), tile("convex", assets, true, new Vector2(-0.5f, -0.5f)), tile("concave", assets, false, new Vector2(0.5f, 0.5f)), warp(assets), puzzleWarp(assets) } },
+            new TileSet.MapElementsGroup { id = "map", mapElements = new[] { tile("ground", assets, true, null), tile("convex", assets, true, new Vector2(-0.5f, -0.5f)), tile("concave", assets, false, new Vector2(0.5f, 0.5f)), warp(assets), trigger("puzzle", "puzzleWarp", assets, typeof(PuzzleWarp)).transform.parent.gameObject } },
             new TileSet.MapElementsGroup { id = "tools", mapElements = new[] { deleteTool } } };
 
         GameObject touchControls = make("InControl", null);
@@ -241,28 +241,25 @@ public static class Scenes
         return tile.gameObject;
     }
 
+    /// <summary>An element that keeps its rotation, with a child the player walks into.</summary>
+    static GameObject trigger(string id, string name, GameObject assets, Type script)
+    {
+        GameObject go = element(id, assets);
+        go.GetComponent<MapElement>().rotates = false;
+        GameObject child = make(name, go, typeof(SpriteRenderer), typeof(BoxCollider2D), script);
+        child.GetComponent<BoxCollider2D>().isTrigger = true;
+        child.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+        return child;
+    }
+
     static GameObject warp(GameObject assets)
     {
-        GameObject go = element("warp", assets);
-        go.GetComponent<MapElement>().rotates = false;
-        GameObject portal = make("portal", go, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(Warp));
-        portal.GetComponent<BoxCollider2D>().isTrigger = true;
-        portal.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+        GameObject portal = trigger("warp", "portal", assets, typeof(Warp));
         WarpUI ui = make("warpLabel", portal, typeof(BoxCollider), typeof(WarpUI)).GetComponent<WarpUI>();
         ui.idText = make("id", ui.gameObject, typeof(TextMesh)).GetComponent<TextMesh>();
         ui.exitIdText = make("exit", ui.gameObject, typeof(TextMesh)).GetComponent<TextMesh>();
         portal.GetComponent<Warp>().ui = ui;
-        return go;
-    }
-
-    static GameObject puzzleWarp(GameObject assets)
-    {
-        GameObject go = element("puzzle", assets);
-        go.GetComponent<MapElement>().rotates = false;
-        GameObject warp = make("puzzleWarp", go, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(PuzzleWarp));
-        warp.GetComponent<BoxCollider2D>().isTrigger = true;
-        warp.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
-        return go;
+        return portal.transform.parent.gameObject;
     }
 
     static MapElementsBarUI elementsBar(GameObject parent)

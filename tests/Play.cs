@@ -22,7 +22,11 @@ public abstract class Play : IDisposable
         Scenes.register();
     }
 
-    public void Dispose() { Engine.reset(); }
+    public void Dispose()
+    {
+        Engine.reset();
+        Directory.Delete(Application.persistentDataPath, true);
+    }
 
     protected static void run(params string[] commands)
     {
