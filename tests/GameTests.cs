@@ -37,6 +37,8 @@ public class GameTests : Play
         x = player.position.x;
         run("key LeftShift+LeftArrow 0.2");
         Assert.Equal(3 * walked, x - player.position.x, 3);
+        Vector3 camera = find("GameCamera").transform.position;
+        Assert.True(camera.x < 1 && camera.x > player.position.x && camera.z == -10);
         Assert.Equal(2, player.position.y);
         run("key LeftArrow 2");
         x = player.position.x;

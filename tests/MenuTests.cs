@@ -83,7 +83,7 @@ public class MenuTests : Play
         navigation.gotoScene("game");
         run("wait 0.1");
         Assert.True(find("GameManager") != null);
-        plain.quit();
+        navigation.exitGame();
         Assert.True(Application.quitRequested);
     }
 
