@@ -100,11 +100,11 @@ namespace UnityEngine
             return null;
         }
 
-        public void SendMessage(string method)
+        public void SendMessage(string method, object value = null)
         {
             foreach (Component c in components.ToArray())
                 if (c is MonoBehaviour)
-                    Engine.call(c, method);
+                    Engine.call(c, method, value);
         }
     }
 
@@ -298,9 +298,7 @@ namespace UnityEngine
         /// then the scene's builder runs and what it made awakes.</summary>
         public static void loadScene(object key)
         {
-            foreach (GameObject g in objects.ToArray())
-                if (g.transform.parent == null && !kept.Contains(g))
-                    destroyNow(g);
+            destroyScene();
             building++;
             try { scenes[key](); }
             finally { building--; }
@@ -312,9 +310,8 @@ namespace UnityEngine
         /// <summary>Destroys every object and clears the time, the input and the pending work.</summary>
         public static void reset()
         {
-            foreach (GameObject g in objects.ToArray())
-                if (g.transform.parent == null)
-                    destroyNow(g);
+            kept.Clear();
+            destroyScene();
             destroyQueue.Clear();
             touching.Clear();
             pendingScene = null;
@@ -322,6 +319,13 @@ namespace UnityEngine
             Time.frameCount = 0;
             Input.clear();
             Application.quitRequested = false;
+        }
+
+        static void destroyScene()
+        {
+            foreach (GameObject g in objects.ToArray())
+                if (g.transform.parent == null && !kept.Contains(g))
+                    destroyNow(g);
         }
 
         public static void frame(float deltaTime)
@@ -465,10 +469,8 @@ namespace UnityEngine
                     now.Add((a, b));
                     if (touching.Contains((a, b)))
                         continue;
-                    foreach (Component c in a.gameObject.components.ToArray())
-                        if (c is MonoBehaviour) call(c, "OnTriggerEnter2D", b);
-                    foreach (Component c in b.gameObject.components.ToArray())
-                        if (c is MonoBehaviour) call(c, "OnTriggerEnter2D", a);
+                    a.gameObject.SendMessage("OnTriggerEnter2D", b);
+                    b.gameObject.SendMessage("OnTriggerEnter2D", a);
                 }
             touching = now;
         }
