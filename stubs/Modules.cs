@@ -43,17 +43,21 @@ namespace UnityEngine
         public Vector2 offset;
         public Vector2 size = new Vector2(1, 1);
 
-        Vector2 min { get { return (Vector2)transform.position + Vector2.Scale(offset, transform.lossyScale) - half; } }
-        Vector2 max { get { return (Vector2)transform.position + Vector2.Scale(offset, transform.lossyScale) + half; } }
-        Vector2 half
+        void box(out Vector2 min, out Vector2 max)
         {
-            get { Vector3 s = transform.lossyScale; return new Vector2(System.Math.Abs(size.x * s.x), System.Math.Abs(size.y * s.y)) / 2; }
+            Vector3 s = transform.lossyScale;
+            Vector2 centre = (Vector2)transform.position + Vector2.Scale(offset, s);
+            Vector2 half = new Vector2(System.Math.Abs(size.x * s.x), System.Math.Abs(size.y * s.y)) / 2;
+            min = centre - half;
+            max = centre + half;
         }
 
-        internal bool contains(Vector2 p) { Vector2 a = min, b = max; return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y; }
+        internal bool contains(Vector2 p) { Vector2 a, b; box(out a, out b); return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y; }
         internal bool overlaps(Collider2D o)
         {
-            Vector2 a = min, b = max, c = o.min, d = o.max;
+            Vector2 a, b, c, d;
+            box(out a, out b);
+            o.box(out c, out d);
             return a.x < d.x && c.x < b.x && a.y < d.y && c.y < b.y;
         }
     }
