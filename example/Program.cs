@@ -33,13 +33,13 @@ public static class Program
             {
                 case "wait": frames(number(words, 1)); break;
                 case "key": hold(words[1].Split('+'), number(words, 2)); break;
-                case "stick": stick = new Vector2(number(words, 1), number(words, 2)); frames(number(words, 3)); stick = Vector2.zero; break;
+                case "stick": stick = new Vector2(number(words, 1), number(words, 2)); hold(words.Length > 4 ? words[4].Split('+') : new string[0], number(words, 3)); stick = Vector2.zero; break;
                 case "mouse": Input.mousePosition = new Vector3(number(words, 1), number(words, 2)); frames(0); break;
                 case "type": find(words[1]).GetComponent<InputField>().text = string.Join(" ", words, 2, words.Length - 2); frames(0); break;
                 case "click": click(find(words[1])); break;
                 case "drag": drag(new Vector2(number(words, 1), number(words, 2)), new Vector2(number(words, 3), number(words, 4))); break;
                 case "show": show(words.Length > 1 ? words[1] : null); break;
-                default: Console.WriteLine("commands: wait S, key K[+K] [S], stick X Y S, mouse X Y, type NAME TEXT, click NAME, drag X1 Y1 X2 Y2, show [NAME]"); break;
+                default: Console.WriteLine("commands: wait S, key K[+K] [S], stick X Y S [K+K], mouse X Y, type NAME TEXT, click NAME, drag X1 Y1 X2 Y2, show [NAME]"); break;
             }
         }
         catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is NullReferenceException)

@@ -80,9 +80,13 @@ public class MenuTests : Play
         plain.goTo("third");
         Assert.Equal(second, plain.current);
 
-        navigation.gotoScene("game");
-        run("wait 0.1");
-        Assert.True(find("GameManager") != null);
+        new GameObject("loader", typeof(SceneLoader)).GetComponent<SceneLoader>().scene = "game";
+        Assert.True(find("GameManager") == null);
+        run("wait 0");
+        Assert.True(find("GameManager") != null && find("Menu") == null);
+        navigation.gotoScene("menu");
+        run("wait 0");
+        Assert.True(find("Menu") != null);
         navigation.exitGame();
         Assert.True(Application.quitRequested);
     }
