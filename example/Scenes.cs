@@ -143,16 +143,17 @@ public static class Scenes
     }
 
     /// <summary>The level data: five levels of an initial memory, three memories of two pieces,
-    /// an ending memory, and the shipped map with its six puzzle warps.</summary>
+    /// an ending memory, and the shipped map with its six puzzle warps, read once for all five.</summary>
     static void common()
     {
         LevelsManager levels = make("LevelsManager", null, typeof(LevelsManager)).GetComponent<LevelsManager>();
         levels.levels = new LevelsManager.Level[5];
+        MapInfo map = new MapInfo();
+        map.createFromCSVFile(Path.Combine(AppContext.BaseDirectory, "level.map"));
         for (int i = 0; i < levels.levels.Length; i++)
         {
             MapTemplate template = make("level" + (i + 1), null, typeof(MapTemplate)).GetComponent<MapTemplate>();
-            template.mapInfo = new MapInfo();
-            template.mapInfo.createFromCSVFile(Path.Combine(AppContext.BaseDirectory, "level.map"));
+            template.mapInfo = map;
             PlayerMemoryCollection memories = new PlayerMemoryCollection { waps = new bool[6] };
             memories.initialMemory = memory("level " + (i + 1) + ": the beginning", 0);
             memories.memories = new[] { memory("level " + (i + 1) + ": memory 1", 2), memory("level " + (i + 1) + ": memory 2", 2), memory("level " + (i + 1) + ": memory 3", 2) };
