@@ -51,7 +51,10 @@ public class DendriteBrights : MonoBehaviour
         {
             while (image == null || actives.Contains(image))
             {
-                image = brights[Random.Range(0, brights.Length)];
+                if (actives.Count < brights.Length)
+                    image = brights[Random.Range(0, brights.Length)];
+                else
+                    yield return null;
             }
 
             actives.Add(image);

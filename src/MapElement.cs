@@ -35,7 +35,7 @@ public class MapElement : MonoBehaviour
     
     public int rotation
     {
-        get { return (int)transform.eulerAngles.z; }
+        get { return Mathf.RoundToInt(transform.eulerAngles.z) % 360; }
     }
 
     void Start()

@@ -87,6 +87,7 @@ public class MelreNiaButton : MonoBehaviour {
         else
         {
             GetComponent<BoxCollider>().enabled = false;
+            StopAllCoroutines();
             StartCoroutine(Hide());
         }
        

@@ -65,6 +65,7 @@ public class MemoryPieceView : MonoBehaviour
 	{
 	
 		gameObject.SetActive (true);
+		canCloseTimer = 1;
 
 		if (onShow != null) {
 			onShow (this);
@@ -76,6 +77,7 @@ public class MemoryPieceView : MonoBehaviour
 	public void clearAndShow (PlayerMemory memory, float time)
 	{
 		gameObject.SetActive (true);
+		canCloseTimer = 1;
 
 		if (onShow != null) {
 			onShow (this);

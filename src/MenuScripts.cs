@@ -35,7 +35,7 @@ public class MenuScripts : MonoBehaviour
 	public void OnPlayClick(){
 		if(LevelsManager.instance.loadProgress()){
 			GetComponent<MelreNiaNavigationManager> ().goTo ("play");
-			if(LevelsManager.instance.gameCompleted){
+			if(LevelsManager.instance.gameCompleted && transform.FindChild("play").FindChild("BtnContinue") != null){
 				Destroy(transform.FindChild("play").FindChild("BtnContinue").gameObject);
 			}
 		}else{

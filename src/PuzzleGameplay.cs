@@ -88,7 +88,7 @@ public class PuzzleGameplay : MonoBehaviour
             }
 
             x++;
-            y = UnityEngine.Random.Range(0,grid.height-1);
+            y = UnityEngine.Random.Range(0,grid.height);
             Transform cell = grid.get(x, y).transform;
 
             GameObject newPieceGo = (GameObject) Instantiate(PiecePrefab);

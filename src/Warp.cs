@@ -53,7 +53,7 @@ public class Warp : MonoBehaviour {
         // doesn't send the player straight through again.
         if (delayTimer > 0)
             return;
-        if(other.tag=="Player")
+        if(other.tag=="Player" && exit != null)
         {
             exit.spawn(other.gameObject);
             GameSFX.instance.Play(GameSFX.instance.teleport);

@@ -168,7 +168,7 @@ public class GameTests : Play
         Assert.True(find("Puzzle") == null && find("unlockedView") != null && find("piecesBg") == null);
         Assert.Equal(1, obtained(levels.current.memories));
         Assert.Equal(music.gameBG, music.current);
-        run("click BtnClosePuzzle", "wait 1.2");
+        run("click BtnClosePuzzle", "wait 0.1", "click memoryView", "wait 1.1");
         Assert.True(find("memoryView") != null && (find("piece1") != null ^ find("piece2") != null));
         run("click memoryView", "wait 0.5");
         Vector3 warp = find("puzzleWarp").transform.position;

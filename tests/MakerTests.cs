@@ -115,17 +115,22 @@ public class MakerTests : Play
     public void F2PlaysTheMapAndComesBackToTheSameMapWithThePlayerReset()
     {
         Assert.False(get<CapsuleCollider2D>("Player").enabled);
-        run("key Keypad1", "mouse 300 400", "key Mouse0", "key F2");
+        run("key Keypad1", "mouse 300 400", "key Mouse0", "key Keypad4", "mouse 200 200", "key Mouse0", "key F2");
         Assert.True(maker.isPlaying() && find("Maker") == null && find("warpLabel") == null);
         Assert.True(get<CapsuleCollider2D>("Player").enabled && find("InControl") != null);
+        TextWriter stderr = System.Console.Error;
+        StringWriter errors = new StringWriter();
+        System.Console.SetError(errors);
         run("stick 1 0 0.5");
+        System.Console.SetError(stderr);
+        Assert.Equal("", errors.ToString());
         Assert.True(find("Player").transform.position.x > 1.5f);
         run("key F2");
         Assert.False(maker.isPlaying());
         Assert.Equal(new Vector3(1, 2, 0), find("Player").transform.position);
         Assert.False(get<CapsuleCollider2D>("Player").enabled || find("InControl") != null);
         Assert.Equal("ground", maker.getCell(3, 4).getTerrain().GetComponent<MapElement>().id);
-        Assert.Equal(2, count("warpLabel"));
+        Assert.Equal(3, count("warpLabel"));
     }
 
     [Fact]

@@ -177,7 +177,7 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void DecorationsFadeBrightsShowSomeStarsAndRerollTheIdle()
+    public async System.Threading.Tasks.Task DecorationsFadeBrightsShowSomeStarsAndRerollTheIdle()
     {
         Engine.loadScene("menu");
         run("wait 1");
@@ -201,6 +201,10 @@ public class MenuTests : Play
         idle = player.GetFloat("idleRandom");
         run("wait 1");
         Assert.NotEqual(idle, player.GetFloat("idleRandom"));
+
+        Engine.loadScene("menu");
+        get<DendriteBrights>("dendrite").count = 20;
+        await System.Threading.Tasks.Task.Run(() => run("wait 2")).WaitAsync(System.TimeSpan.FromSeconds(10));
     }
 
     [Fact]
