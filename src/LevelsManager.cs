@@ -61,13 +61,7 @@ public class LevelsManager : MonoBehaviour
 
     public bool gameCompleted
     {
-        get
-        {
-            foreach (Level level in levels)
-                if (!level.completed)
-                    return false;
-            return true;
-        }
+        get { return current.completed; }
     }
 
     public bool loadProgress()
