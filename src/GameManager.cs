@@ -125,7 +125,7 @@ public class GameManager : MonoBehaviour {
             else {
                 // The camera renders only this layer. Following is switched off so it does not
                 // undo the sway in Update.
-                gameCamera.cullingMask = (int)layer;
+                gameCamera.cullingMask = layer;
                 gameCamera.GetComponent<GameCamera>().enabled = false;
                 canvas.SetActive(false);
                 InControl.SetActive(false);

@@ -73,7 +73,7 @@ public class MakerMain : MonoBehaviour
             defaultTerrain = tileSet.mapElements[0].mapElements[0];
 
         selectedPrefab = defaultTerrain;
-        selectedInstance = (GameObject)Instantiate(selectedPrefab);
+        selectedInstance = Instantiate(selectedPrefab);
 
         if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.WindowsEditor)
             pathChar = '\\';
@@ -203,7 +203,7 @@ public class MakerMain : MonoBehaviour
 
                     if (Input.GetMouseButton(0) && currentCell != null)
                     {
-                        if ((bool)placeMapElement(selectedInstance, currentCell.x, currentCell.y, rotation))
+                        if (placeMapElement(selectedInstance, currentCell.x, currentCell.y, rotation))
                         {
                             selectedInstance = null;
                             setSelectedPrefab(selectedPrefab); // Recargamos el elemento elegido
@@ -238,7 +238,7 @@ public class MakerMain : MonoBehaviour
 
         //Instanciamos el mapElement seleccionado
         selectedPrefab = prefab;
-        selectedInstance = (GameObject)Instantiate(selectedPrefab);
+        selectedInstance = Instantiate(selectedPrefab);
 
         //Seteamos que no tenga gravedad
         if(selectedInstance.GetComponent<Rigidbody>() != null) selectedInstance.GetComponent<Rigidbody>().isKinematic = true;
@@ -301,7 +301,7 @@ public class MakerMain : MonoBehaviour
             {
                 if (cells[i, j] == null)
                 {
-                    GameObject go = (GameObject)Instantiate(cellPrefab);
+                    GameObject go = Instantiate(cellPrefab);
                     go.transform.position = new Vector3(i * cellSize.x, j * cellSize.y);
                     cells[i, j] = go.GetComponent<MapCell>();
                     cells[i, j].x = i;
@@ -312,7 +312,7 @@ public class MakerMain : MonoBehaviour
 
                     if (addFloor && defaultTerrain != null && j == 0)
                     {
-                        placeMapElement((GameObject)Instantiate(defaultTerrain), i, j, 0);
+                        placeMapElement(Instantiate(defaultTerrain), i, j, 0);
                     }
                 }
             }
@@ -387,7 +387,7 @@ public class MakerMain : MonoBehaviour
 
         if (go != null)
         {
-            return placeMapElement((GameObject)Instantiate(go), x, y, rotation);
+            return placeMapElement(Instantiate(go), x, y, rotation);
         }
         else
         {
@@ -495,7 +495,7 @@ public class MakerMain : MonoBehaviour
                 cells[i].placeElement(instanceElement);
             }
 
-            gameStartEvent += instanceElement.GetComponent<MapElement>().onGameStart;
+            gameStartEvent += instanceElement.onGameStart;
 
             if (instanceElement.GetComponent<Rigidbody>() != null)
                 instanceElement.GetComponent<Rigidbody>().isKinematic = true;
@@ -753,7 +753,7 @@ public class MakerMain : MonoBehaviour
 
     public MapCell getCellAt(Vector3 position)
     {
-        return (MapCell)getCell((int)((position.x + cellSize.x / 2) / cellSize.x), (int)((position.y + cellSize.y / 2) / cellSize.y));
+        return getCell((int)((position.x + cellSize.x / 2) / cellSize.x), (int)((position.y + cellSize.y / 2) / cellSize.y));
     }
 
 }

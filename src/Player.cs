@@ -75,7 +75,7 @@ public class Player : MonoBehaviour
 			return;
 		}
 
-		MapTile tile = cell.getTerrain ().GetComponent<MapTile> ();
+		MapTile tile = cell.getTerrain ();
 		if (tile != currentTile) {
 			currentTile = tile;
 			tile.OnPlayerEnters (this);

@@ -91,7 +91,7 @@ public class PuzzleGameplay : MonoBehaviour
             y = UnityEngine.Random.Range(0,grid.height);
             Transform cell = grid.get(x, y).transform;
 
-            GameObject newPieceGo = (GameObject) Instantiate(PiecePrefab);
+            GameObject newPieceGo = Instantiate(PiecePrefab);
             newPieceGo.transform.SetParent(piecesParent);
             newPieceGo.transform.localScale = new Vector3(1, 1, 1);
             newPieceGo.transform.position = cell.transform.position;

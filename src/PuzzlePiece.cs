@@ -90,7 +90,7 @@ public class PuzzlePiece : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndD
             filledCells[(int)selectedPosition.x, (int) selectedPosition.y] = true;
             positions.Add(selectedPosition);
 
-            GameObject newCellGo = (GameObject)Instantiate(mainCell.gameObject);
+            GameObject newCellGo = Instantiate(mainCell.gameObject);
             newCellGo.transform.SetParent(transform);
             newCellGo.transform.localScale = mainCell.transform.localScale;
 
