@@ -181,7 +181,7 @@ public class GameManager : MonoBehaviour {
         else
         {
             // With no puzzle game, the piece is awarded at once.
-            PlayerMemoryPiece piece = playingMemory.addPiece();
+            playingMemory.addPiece();
 
 
             puzzleWarp.takePiece();

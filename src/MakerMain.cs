@@ -584,8 +584,7 @@ public class MakerMain : MonoBehaviour
 
     public MapInfo getMapInfo()
     {
-        MapInfo info = new MapInfo(getWidth(), getHeight(), cells);
-        return info;
+        return new MapInfo(getWidth(), getHeight(), cells);
     }
 
     public void playLevel()
@@ -640,10 +639,8 @@ public class MakerMain : MonoBehaviour
         // Destroy all cells
         if (cells != null)
         {
-            MapCell cell;
-            foreach (MapCell c in cells)
+            foreach (MapCell cell in cells)
             {
-                cell = c;
                 foreach (MapElement element in cell.getElements())
                 {
                     gameStartEvent -= element.onGameStart;

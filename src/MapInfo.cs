@@ -43,9 +43,7 @@ public class MapInfo
 
 		data = new List<MapElementInfo> ();
 		List<MapElement> seenMapElements = new List<MapElement> ();
-		MapCell cell;
-		foreach (MapCell currentCell in cells) {
-			cell = currentCell;
+		foreach (MapCell cell in cells) {
 			MapElement[] elements = cell.getElements ();
 			foreach (MapElement element in elements) {
 				if (!seenMapElements.Contains (element)) {

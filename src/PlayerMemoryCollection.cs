@@ -42,15 +42,12 @@ public class PlayerMemoryCollection
 	 */
     public void initialize()
     {
-
-        int i=0;
         foreach (PlayerMemory memory in memories)
         {
             foreach (PlayerMemoryPiece piece in memory.pieces)
             {
                 piece.image = memory.image;
                 piece.memory = memory;
-                i++;
             }
         }
     }
