@@ -538,7 +538,7 @@ public class MakerMain : MonoBehaviour
         Dictionary<int, Warp> warps = new Dictionary<int, Warp>();
         Dictionary<int, int> warpsExitsIndexes = new Dictionary<int, int>();
 
-        List<PuzzleWarp> paths = new List<PuzzleWarp>();
+        List<PuzzleWarp> puzzles = new List<PuzzleWarp>();
 
         foreach (MapInfo.MapElementInfo me in mapInfo.data)
         {
@@ -555,7 +555,7 @@ public class MakerMain : MonoBehaviour
 
             if (mapElement.getPuzzle() != null)
             {
-                paths.Add(mapElement.getPuzzle());
+                puzzles.Add(mapElement.getPuzzle());
             }
 
 
@@ -572,12 +572,12 @@ public class MakerMain : MonoBehaviour
         }
         
         LevelsManager.instance.loadProgress();
-        bool[] ws = LevelsManager.instance.current.memories.waps;
+        bool[] solved = LevelsManager.instance.current.memories.waps;
 
-        for (int i = 0; i < paths.Count; i++)
+        for (int i = 0; i < puzzles.Count; i++)
         {
-            paths[i].id = i;
-            if (ws[i]) GameObject.Destroy(paths[i].gameObject);
+            puzzles[i].id = i;
+            if (solved[i]) GameObject.Destroy(puzzles[i].gameObject);
         }
 
     }

@@ -79,10 +79,10 @@ public class MelreNiaScreen : MonoBehaviour {
 
         foreach (Transform child in transform)
         {
-            MelreNiaButton qp = child.GetComponent<MelreNiaButton>();
-            if (qp != null)
+            MelreNiaButton button = child.GetComponent<MelreNiaButton>();
+            if (button != null)
             {
-                qp.setVisible(true);
+                button.setVisible(true);
             }
         }
         yield return null;
