@@ -336,10 +336,9 @@ public class MakerMain : MonoBehaviour
     {
         var newArray = new T[newCoNum, newRoNum];
         var columnCount = original.GetLength(1);
-        var columnCount2 = newRoNum;
         var columns = original.GetUpperBound(0);
         for (var co = 0; co <= columns; co++)
-           Array.Copy(original, co * columnCount, newArray, co * columnCount2, columnCount);
+           Array.Copy(original, co * columnCount, newArray, co * newRoNum, columnCount);
         original = newArray;
     }
 
